@@ -78,7 +78,7 @@ namespace Assets.Scripts.Menu
         /// </summary>
         public void OpenFacebookPanel()
         {
-            OpenPanel(FB.IsLoggedIn ? MenuPanelType.FacebookScore : MenuPanelType.FacebookMenu);
+            OpenPanel(FB.IsLoggedIn ? MenuPanelType.FacebookLogged : MenuPanelType.FacebookConnect);
         }
 
         public void OpenStorePanel()

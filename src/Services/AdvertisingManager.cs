@@ -82,9 +82,9 @@ namespace Assets.Scripts.Services
                 Appodeal.show(VideoAdType);
                 _videoCounter = _videoCountdown;
             }
-            else
+            else if (_videoCounter > 0)
             {
-                _videoCounter = _videoCountdown;
+                _videoCounter--;
             }
         }
 
@@ -107,7 +107,7 @@ namespace Assets.Scripts.Services
         {
             if (!success) return;
             StarsCounter.Instance.CollectSetOfStars(StarsPerVideo);
-            GameDataManager.Instance.Statistics.TotalStars += GameDataManager.Instance.FreeStarsCount;
+            GameDataManager.Instance.Statistics.TotalStars += StarsPerVideo;
             GameDataManager.Instance.SaveStatistics();
         }
 

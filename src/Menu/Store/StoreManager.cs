@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts.DataStore;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Ui;
-using Assets.Scripts.Game.UI;
 using Assets.Scripts.Menu.Panels;
 using Assets.Scripts.Menu.Popups;
 using UnityEngine;

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Menu.Panels
+{
+    public enum MenuPanelType
+    {
+        Main,
+        Store,
+        Statistics,
+        FacebookConnect,
+        FacebookLogged
+    }
+}
