@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         Appodeal.StandIn.Reset();
         GameAnalytics.StandIn.Reset();
         StandInStore.Reset();
+        UnityEngine.Random.InitState(1);
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
     }
 

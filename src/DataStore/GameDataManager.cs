@@ -103,9 +103,9 @@ namespace Assets.Scripts.DataStore
                 }
                 else
                 {
-                    // True only once the window is full, so older runs shift one slot toward index
-                    // 0 and the oldest is dropped.
-                    if (Statistics.LastStars.Length <= maxIndex)
+                    // True only once the window was already full, so older runs shift one slot toward
+                    // index 0 and the oldest is dropped.
+                    if (Statistics.LastStars.Length < Statistics.GamesCount)
                     { 
                         Statistics.LastStars[i] = Statistics.LastStars[i + 1];
                         Statistics.LastScores[i] = Statistics.LastScores[i + 1];

@@ -24,9 +24,9 @@ namespace Assets.Scripts.Game
         {
             if (!_hide) {return;}
             
-            // Alpha drops by deltaTime over the remaining time, which spreads what is left evenly
-            // across what remains.
-            _color.a -= Time.deltaTime / _time;
+            // Alpha drops by its own share of deltaTime over the remaining time, which spreads what
+            // is left evenly across what remains.
+            _color.a -= _color.a * Time.deltaTime / _time;
             _time -= Time.deltaTime;
             
             _spriteRenderer.color = _color;
