@@ -20,8 +20,6 @@ namespace AppodealAds.Unity.Api
 {
     public static class Appodeal
     {
-        public const int NONE = 0;
-        public const int SKIPPABLE_VIDEO = 2;
         public const int INTERSTITIAL = 3;
         public const int REWARDED_VIDEO = 128;
 

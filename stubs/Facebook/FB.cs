@@ -112,13 +112,6 @@ namespace Facebook.Unity
             /// <summary>The score the local player has posted, or null when none yet.</summary>
             public static int? PlayerScore => (int?) Player().Score;
 
-            public static void SetPlayer(string id, string name)
-            {
-                var player = Player();
-                player.Id = PlayerId = id;
-                player.Name = PlayerName = name;
-            }
-
             public static void AddFriend(string id, string name, int score)
             {
                 Users.Add(new User {Id = id, Name = name, Score = score});

@@ -100,7 +100,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public bool availableToPurchase => true;
         public bool hasReceipt => StandInStore.IsPaid(definition.id);
-        public string receipt => hasReceipt ? "{\"Store\":\"StandInStore\",\"ProductId\":\"" + definition.id + "\"}" : null;
     }
 
     public class ProductCollection
@@ -199,12 +198,6 @@ namespace UnityEngine.Purchasing
 
         private static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
         private static readonly HashSet<string> Paid = new HashSet<string>();
-
-        /// <summary>Price string of products initialized after this call.</summary>
-        public static void SetPrice(string id, string price)
-        {
-            Prices[id] = price;
-        }
 
         public static void MarkPaid(string id)
         {

@@ -181,12 +181,6 @@ namespace UnityEngine
             if (_clip == null) _clip = clip;
         }
 
-        public AnimationClip GetClip(string name)
-        {
-            var state = Find(name);
-            return state == null ? null : state.clip;
-        }
-
         public AnimationState this[string name] { get { return Find(name); } }
 
         public bool isPlaying
@@ -196,12 +190,6 @@ namespace UnityEngine
                 foreach (var s in _states) if (s.enabled) return true;
                 return false;
             }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            var state = Find(name);
-            return state != null && state.enabled;
         }
 
         public bool Play() { return Play(PlayMode.StopSameLayer); }

@@ -23,8 +23,6 @@ namespace UnityEngine
         private bool _isPlaying;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
         public bool isPlaying { get { return _isPlaying; } }
 

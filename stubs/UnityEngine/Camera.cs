@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; }
         public float aspect { get { return Screen.width / (float) Screen.height; } }
 
         // The first active, enabled camera tagged "MainCamera" (kept until it is gone or off).

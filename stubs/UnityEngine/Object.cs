@@ -20,7 +20,6 @@ namespace UnityEngine
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) => m_Name = value;
 
-        public int GetInstanceID() => m_Id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool IsNull(Object o) => (object)o == null || o.m_Destroyed;
@@ -41,7 +40,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (obj) EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) EngineHost.DestroyNow(obj); }
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
         public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
@@ -74,7 +72,6 @@ namespace UnityEngine
 
         /// <summary>While an Instantiate runs (e.g. inside OnCloned): the copy of an object of the original
         /// hierarchy, else the object itself.</summary>
-        internal static T MapClone<T>(T original) where T : Object => (T)Cloner.Map(original);
     }
 
     /// <summary>Instantiate's deep copy (see the engine contract).</summary>

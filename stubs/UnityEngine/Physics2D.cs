@@ -38,11 +38,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < Names.Length ? Names[layer] ?? "" : "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             var mask = 0;
@@ -158,7 +153,6 @@ namespace UnityEngine
         internal ContactPoint2D[] _contacts;
 
         public Collider2D collider { get { return _collider; } }
-        public Collider2D otherCollider { get { return _otherCollider; } }
         public GameObject gameObject { get { return _collider.gameObject; } }
         public ContactPoint2D[] contacts { get { return _contacts; } }
     }

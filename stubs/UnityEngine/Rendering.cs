@@ -98,10 +98,8 @@ namespace UnityEngine
         private Material _material;
 
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
-        public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public Material material { get { return _material; } set { _material = value; } }
-        public Material sharedMaterial { get { return _material; } set { _material = value; } }
 
         // The sprite's local bounds (others: a point at the transform).
         internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }
@@ -199,7 +197,6 @@ namespace UnityEngine
     {
         public float time { get; set; } = 5f;
         public float widthMultiplier { get; set; } = 1f;
-        public bool emitting { get; set; } = true;
 
         public void Clear() { }
     }
@@ -248,8 +245,6 @@ namespace UnityEngine
 
             internal MainModule(ParticleSystem system) { _system = system; }
 
-            public MinMaxCurve startSize { get { return _system._startSize; } set { _system._startSize = value; } }
-            public MinMaxCurve startLifetime { get { return _system._startLifetime; } set { _system._startLifetime = value; } }
 
             // The multiplier is the constant (the upper constant for two constants).
             public float startSizeMultiplier

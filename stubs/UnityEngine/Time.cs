@@ -9,11 +9,8 @@ namespace UnityEngine
         static float s_TimeScale = 1f;
 
         public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_Unscaled;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime => (float)Step;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
         public static int frameCount { get; private set; }
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0 ? 0 : value; }
 

@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
-    public enum TextAnchor
-    {
-        UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-    }
-
     public struct CharacterInfo
     {
         public int index;
@@ -59,7 +54,6 @@ namespace UnityEngine.UI
         private Material _material;
 
         public virtual Color color { get { return _color; } set { _color = value; } }
-        public bool raycastTarget { get; set; } = true;
         public virtual Material material { get { return _material; } set { _material = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
@@ -79,24 +73,7 @@ namespace UnityEngine.UI
         public virtual string text { get { return _text; } set { _text = value ?? ""; } }
         public Font font { get { return _font; } set { _font = value; } }
         public int fontSize { get { return _fontSize; } set { _fontSize = value; } }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
 
-        // The sum of the font's advances for the text at fontSize.
-        public virtual float preferredWidth
-        {
-            get
-            {
-                if (_font == null) return 0;
-                var width = 0;
-                foreach (var ch in _text)
-                {
-                    _font.GetCharacterInfo(ch, out var info, _fontSize, fontStyle);
-                    width += info.advance;
-                }
-                return width;
-            }
-        }
     }
 
     public class Image : MaskableGraphic
