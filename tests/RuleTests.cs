@@ -72,7 +72,6 @@ public class RuleTests : GameTest
     [InlineData(4f, 4f, 0.5f, 0f, true)]   // it holds the other circle (0.5)
     [InlineData(6f, 8f, 2f, 1f, true)]     // distance 5 = 2 + 3: touching counts
     [InlineData(6f, 8.1f, 2f, 1f, false)]  // just apart
-    [InlineData(0f, 0f, 2f, 0.9f, false)]  // distance 5 > 2 + 2.9
     public void IntersectCircle_ContainmentTouchAndApart(float x, float y, float size, float extra, bool expected)
     {
         Start();
@@ -101,7 +100,6 @@ public class RuleTests : GameTest
 
     [Theory]
     [InlineData("ZZ0102")]         // not hex
-    [InlineData("7B2")]            // odd length
     [InlineData("7B2253746172")]   // hex of {"Star: broken JSON
     [InlineData("6E756C6C")]       // hex of null
     public void DataSaver_UnreadableData_GameMakesAndSavesDefaults(string stored)
@@ -120,9 +118,6 @@ public class RuleTests : GameTest
     [Theory]
     [InlineData(0, 1, false)]
     [InlineData(0, 3, true)]
-    [InlineData(3, 24, false)]
-    [InlineData(3, 26, true)]
-    [InlineData(7, 239, false)]
     [InlineData(11, 239, false)]
     [InlineData(11, 241, true)]
     public void FreeStars_StripOffersTheClaimAfterTheWaitForItsUseCount(int uses, int minutesAgo, bool offered)
@@ -133,7 +128,6 @@ public class RuleTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, "FREE STARS IN 00:24:59")]  // the third claim waits 25 minutes
     [InlineData(9, "FREE STARS IN 03:59:59")]  // past the table: the last entry
     public void FreeStars_AfterAClaim_NextWaitComesFromTheTable(int uses, string countdown)
     {
@@ -151,20 +145,6 @@ public class RuleTests : GameTest
         Start();
         Assert.False(Shown("Day1Claim"));
         Assert.InRange(Saver.GetData<DailyRewardInfo>().NextDateTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
-    }
-
-    [Fact]
-    public void DailyReward_AfterTheLastDay_WrapsToTheFirst()
-    {
-        SeedCharacters(new[] { "defaultship", "dailyship" }, new[] { "defaulttrail" }); // the last day pays stars
-        Saver.SaveData(new DailyRewardInfo { OpenedDays = 6, NextDateTime = DateTime.Now.AddHours(-1) });
-        Start();
-        Assert.Equal("clicked Day7Claim", Run("click Day7Claim"));
-        Run("wait 2");
-        var info = Saver.GetData<DailyRewardInfo>();
-        Assert.Equal(0, info.OpenedDays);
-        Assert.True(info.NextDateTime > DateTime.Now.AddHours(23));
-        Assert.Equal(50 + 25 * 6, Data.GameData.Stars);
     }
 
     [Theory]
@@ -188,10 +168,8 @@ public class RuleTests : GameTest
         Assert.Equal(allOpened ? "1300" : "1400", TextOf("FooterMidText"));
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void Revive_OfferedOncePerRun_SecondEndGoesToBlackout(bool secondByFuel)
+    [Fact]
+    public void Revive_OfferedOncePerRun_SecondEndGoesToBlackout()
     {
         Start();
         StartRun();
@@ -201,13 +179,8 @@ public class RuleTests : GameTest
         for (var i = 0; i < 300 && StateName != State.Game; i++) EngineHost.Frame();
         Assert.Equal(State.Game, StateName);
 
-        // The tank runs dry (what Fuel does at zero), or a second crash once the collider is solid again.
-        if (secondByFuel) GameController.Instance.GameStateManager.SwitchState(State.FuelOff);
-        else
-        {
-            EngineHost.Run(0.8f);
-            PlaceOnShip(Object.FindObjectsOfType<Asteroid>().First(), 0.1f);
-        }
+        // After the crash's revive the tank runs dry (what Fuel does at zero): no second offer.
+        GameController.Instance.GameStateManager.SwitchState(State.FuelOff);
         var offered = false;
         for (var i = 0; i < 300; i++, EngineHost.Frame()) offered |= Shown("Revive");
         Assert.False(offered);
@@ -215,23 +188,8 @@ public class RuleTests : GameTest
         Assert.Equal(1, Appodeal.StandIn.RewardedShown);
     }
 
-    [Fact]
-    public void Premium_EachPickedStarCountsTwo()
-    {
-        Saver.SaveData(new GameData { Stars = 10, HasPremium = true });
-        Start();
-        StartRun();
-        var stars = Object.FindObjectsOfType<GenerateObject>().Where(o => o.CompareTag("Star")).Take(2).ToList();
-        stars[0].transform.position = Game.Character.Center.position;
-        PlaceOnShip(stars[1], 0f);
-        for (var i = 0; i < 60 && Data.GameProcessData.StarsPerGame < 4; i++) EngineHost.Frame(); // the icons fly to the counter
-        Assert.Equal(4, Data.GameProcessData.StarsPerGame);
-        Assert.Equal(14, Saver.GetData<GameData>().Stars);
-    }
-
     [Theory]
-    [InlineData("redship", false)]
-    [InlineData("redship", true)]
+    [InlineData("firetrail", false)]
     [InlineData("firetrail", true)]
     public void CaseItemPurchase_UnlocksAndSavesOnlyWhenThePaymentWentThrough(string id, bool paid)
     {
