@@ -20,25 +20,10 @@ using Random = UnityEngine.Random;
 public class FlightJobTests : GameTest
 {
     private static CharacterController Ship => GameController.Instance.Character;
-    private static State StateName => GameController.Instance.GameStateManager.CurrentState.GetName();
-    private static GameDataManager Data => GameDataManager.Instance;
 
     private static readonly int[] NoRuns = new int[5];
 
-    private static T Saved<T>() where T : class => DataSaver.Instance.GetData<T>();
     private static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
-
-    // Builds the scene, presses in the menu and waits out the intro until the map is made. Holding
-    // left afterwards keeps the ship circling inside the start zone, which the map leaves clear.
-    private void StartRun()
-    {
-        Start();
-        Random.InitState(7);
-        Assert.Equal("pressed left", Run("press left"));
-        Run("release");
-        EngineHost.Run(1.2f);
-        Assert.Equal(State.Game, StateName);
-    }
 
     private static T Field<T>(object owner, string name) =>
         (T) owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
@@ -60,8 +45,8 @@ public class FlightJobTests : GameTest
     [Fact]
     public void Launch_loads_saved_data_and_the_menu_shows_best_score_and_stars()
     {
-        DataSaver.Instance.SaveData(new GameData { Stars = 250 });
-        DataSaver.Instance.SaveData(new Statistics { BestScore = 7, LastScores = NoRuns, LastStars = NoRuns });
+        Save(new GameData { Stars = 250 });
+        Save(new Statistics { BestScore = 7, LastScores = NoRuns, LastStars = NoRuns });
         Start();
         var screen = Run("screen");
         Assert.Contains("BestScoreText: 7", screen);
@@ -141,7 +126,7 @@ public class FlightJobTests : GameTest
     [InlineData(true, 2)]
     public void A_star_touched_is_counted_saved_and_pooled(bool premium, int worth)
     {
-        DataSaver.Instance.SaveData(new GameData { Stars = 10, HasPremium = premium });
+        Save(new GameData { Stars = 10, HasPremium = premium });
         StartRun();
         Run("press left");
         var star = All<GenerateObject>().First(o => o.CompareTag("Star"));
@@ -226,7 +211,7 @@ public class FlightJobTests : GameTest
     [Fact]
     public void One_revive_for_a_video_then_a_crash_ends_the_run_and_the_best_score_is_kept_and_posted()
     {
-        DataSaver.Instance.SaveData(new Statistics { GamesCount = 4, BestScore = 2, LastScores = NoRuns, LastStars = NoRuns });
+        Save(new Statistics { GamesCount = 4, BestScore = 2, LastScores = NoRuns, LastStars = NoRuns });
         StartRun();
         Game.FacebookManager.Login(null); // signed in to the social stand-in
         Data.GameProcessData.Score = 3; // as if three planets had been reached
@@ -315,8 +300,8 @@ public class FlightJobTests : GameTest
 
     private void OpenStore(CharacterData characters = null, int stars = 0)
     {
-        DataSaver.Instance.SaveData(new GameData { Stars = stars });
-        if (characters != null) DataSaver.Instance.SaveData(characters);
+        Save(new GameData { Stars = stars });
+        if (characters != null) Save(characters);
         Start();
         Assert.Equal("clicked FooterMid", Run("click FooterMid"));
         EngineHost.Run(1f);

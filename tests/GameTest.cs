@@ -1,11 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using AppodealAds.Unity.Api;
+using Assets.Scripts.DataStore;
 using Assets.Scripts.Game;
+using Assets.Scripts.Game.States;
 using Facebook.Unity;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,7 +42,23 @@ public abstract class GameTest : IDisposable
         return Game;
     }
 
+    /// <summary>Builds the scene, presses in the menu and waits out the intro until the map is made.</summary>
+    protected void StartRun()
+    {
+        Start();
+        UnityEngine.Random.InitState(7);
+        Assert.Equal("pressed left", Run("press left"));
+        Run("release");
+        EngineHost.Run(1.2f);
+        Assert.Equal(State.Game, StateName);
+    }
+
     protected static string Run(string command) => Commands.Execute(command);
+    protected static GameDataManager Data => GameDataManager.Instance;
+    protected static State StateName => GameController.Instance.GameStateManager.CurrentState.GetName();
+    protected static void Save<T>(T data) => DataSaver.Instance.SaveData(data);
+    protected static T Saved<T>() where T : class => DataSaver.Instance.GetData<T>();
+    protected static string TextOf(string name) => UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.gameObject.name == name).text;
 
     public void Dispose()
     {

@@ -27,12 +27,8 @@ public class MenuJobTests : GameTest
     private static readonly string StoreUrl = (string) typeof(PlatformServices)
         .GetField("AndroidRateUsUrl", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-    private static GameDataManager Data => GameDataManager.Instance;
-    private static void Save<T>(T data) => DataSaver.Instance.SaveData(data);
-    private static T Saved<T>() where T : class => DataSaver.Instance.GetData<T>();
     private static T Live<T>() where T : Object => Object.FindObjectOfType<T>();
     private static Text Label(string name) => Object.FindObjectsOfType<Text>().Single(t => t.gameObject.name == name);
-    private static string Say(string name) => Label(name).text;
     private static bool Shown(string name) => Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
     private static bool Open<T>() where T : Object => Live<T>() != null;
     private static object Field(object target, string name) =>
@@ -57,19 +53,19 @@ public class MenuJobTests : GameTest
         });
         Start();
         Click("FooterRight", 1f);
-        Assert.Equal("3|7|3.33|40|5", Say("StatisticsValues").Replace("\r", "").Replace("\n", "|"));
+        Assert.Equal("3|7|3.33|40|5", TextOf("StatisticsValues").Replace("\r", "").Replace("\n", "|"));
         var line = Live<LineRenderer>(); // chart 800x400: y = 25 + value * 280 / max
-        Assert.Equal((3, "7", 25f + 2 * 280f / 7), (line.positionCount, Say("ChartBest"), line.GetPosition(0).y));
+        Assert.Equal((3, "7", 25f + 2 * 280f / 7), (line.positionCount, TextOf("ChartBest"), line.GetPosition(0).y));
 
         Click("ByStars");
         Assert.False(Saved<Stats>().ShowByScore);
-        Assert.Equal(("9", 25f + 5 * 280f / 9), (Say("ChartBest"), line.GetPosition(0).y));
+        Assert.Equal(("9", 25f + 5 * 280f / 9), (TextOf("ChartBest"), line.GetPosition(0).y));
         Click("ByScore");
         Assert.True(Saved<Stats>().ShowByScore);
-        Assert.Equal("7", Say("ChartBest"));
+        Assert.Equal("7", TextOf("ChartBest"));
 
         // One ship of seven and one trail of five: (1/7 + 1/5) / 2 = 17.14 %.
-        Assert.Equal(("1/7", "1/5", "17.14%"), (Say("ShipsProgress"), Say("TrailsProgress"), Say("CollectionPercent")));
+        Assert.Equal(("1/7", "1/5", "17.14%"), (TextOf("ShipsProgress"), TextOf("TrailsProgress"), TextOf("CollectionPercent")));
         Assert.Empty(EngineHost.LoggedExceptions);
     }
 
@@ -101,7 +97,7 @@ public class MenuJobTests : GameTest
     {
         Start();
         Click("FooterLeft", 0.5f);
-        Assert.Equal(StandInStore.DefaultPrice, Say("SettingsPremiumPrice"));
+        Assert.Equal(StandInStore.DefaultPrice, TextOf("SettingsPremiumPrice"));
         StandInStore.MarkPaid("premium");
         Click("SettingsPremium");
         Assert.Equal((true, false), (Saved<GameData>().HasPremium, Shown("PremiumBlock")));
@@ -119,7 +115,7 @@ public class MenuJobTests : GameTest
     {
         Start();
         Click("PremiumOffer", 0.5f);
-        Assert.Equal(StandInStore.DefaultPrice, Say("PremiumPrice"));
+        Assert.Equal(StandInStore.DefaultPrice, TextOf("PremiumPrice"));
         Click("PremiumBuy");
         Assert.False(Saved<GameData>().HasPremium);
 
@@ -137,13 +133,13 @@ public class MenuJobTests : GameTest
     {
         Save(new MessageBoxData { StartDateTime = DateTime.Now.AddMinutes(-3), FreeStarsUseCount = 0 });
         Start();
-        Assert.Equal("FREE STARS", Say("MessageText"));
+        Assert.Equal("FREE STARS", TextOf("MessageText"));
         Click("MessageBox", 1.5f);
         var paid = Data.FreeStarsCount;
         Assert.Equal((paid, paid), (Saved<GameData>().Stars, Saved<Stats>().TotalStars));
         var box = Saved<MessageBoxData>();
         Assert.Equal((1, true), (box.FreeStarsUseCount, box.StartDateTime > DateTime.Now.AddMinutes(-1)));
-        Assert.Equal("FREE STARS IN 00:04:58", Say("MessageText")); // second wait: 5 minutes
+        Assert.Equal("FREE STARS IN 00:04:58", TextOf("MessageText")); // second wait: 5 minutes
         Click("MessageBox", 1.5f);
         Assert.Equal(paid, Saved<GameData>().Stars);
     }
@@ -167,7 +163,7 @@ public class MenuJobTests : GameTest
             strip.SetActive(true); // the strip picks its item each time the menu shows it
         }
 
-        var shown = Say("MessageText");
+        var shown = TextOf("MessageText");
         Assert.StartsWith(text, shown);
         Click("MessageBox", 2f);
         switch (text)
@@ -256,7 +252,7 @@ public class MenuJobTests : GameTest
         Game.TrySetScore(); // as the end of a run does
         Data.GameProcessData.Score = 5;
         Game.TrySetScore();
-        Assert.Equal((12, "12", 12), (FB.StandIn.PlayerScore, Say("UserRowScore"), Saved<Stats>().BestScore));
+        Assert.Equal((12, "12", 12), (FB.StandIn.PlayerScore, TextOf("UserRowScore"), Saved<Stats>().BestScore));
 
         Click("Share");
         Click("Invite");
@@ -332,7 +328,7 @@ public class MenuJobTests : GameTest
         Run("slide SpeedSlider 5");
         Run("slide RotationSlider 90");
         var ship = Game.Character;
-        Assert.Equal((5f, 90f, "5", "90"), (ship.Speed, ship.RotationSpeed, Say("SpeedValue"), Say("RotationValue")));
+        Assert.Equal((5f, 90f, "5", "90"), (ship.Speed, ship.RotationSpeed, TextOf("SpeedValue"), TextOf("RotationValue")));
         var from = ship.Transform.position;
         EngineHost.Run(1f);
         Assert.Equal(5f, (ship.Transform.position - from).magnitude, 3); // the ship flies on in the menu

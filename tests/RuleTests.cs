@@ -16,26 +16,15 @@ using Object = UnityEngine.Object;
 /// <summary>The rules and branches the jobs rest on, each through the running scene.</summary>
 public class RuleTests : GameTest
 {
-    private static GameDataManager Data => GameDataManager.Instance;
-    private static DataSaver Saver => DataSaver.Instance;
-    private static State StateName => GameController.Instance.GameStateManager.CurrentState.GetName();
-    private static string TextOf(string name) => Object.FindObjectsOfType<Text>().First(t => t.gameObject.name == name).text;
     private static bool Shown(string name) => Object.FindObjectsOfType<Button>().Any(b => b.gameObject.name == name);
     private static string Hex(string text) => Convert.ToHexString(Encoding.UTF8.GetBytes(text));
 
     private static void SeedCharacters(string[] ships, string[] trails, int cases = 0) =>
-        Saver.SaveData(new CharacterData
+        Save(new CharacterData
         {
             OpenedCharacters = ships.ToList(), CurrentCharacter = "defaultship",
             OpenedTrails = trails.ToList(), CurrentTrail = "defaulttrail", СasesPurchased = cases
         });
-
-    // A press in the menu starts the run; the map is laid out once the menu has hidden (about 1 s).
-    private static void StartRun()
-    {
-        Run("press left");
-        Run("wait 1.2");
-    }
 
     // The given object put on the ship's centre: the next physics step makes the contact.
     private void PlaceOnShip(Component item, float seconds)
@@ -59,7 +48,7 @@ public class RuleTests : GameTest
             Data.GameProcessData.StarsPerGame = g;
             Data.UpdateStatistics();
         }
-        var saved = Saver.GetData<Statistics>();
+        var saved = Saved<Statistics>();
         Assert.Equal(lastScores, saved.LastScores);
         Assert.Equal(lastScores.Select(s => s / 10), saved.LastStars);
         Assert.Equal(games, saved.GamesCount);
@@ -74,7 +63,6 @@ public class RuleTests : GameTest
     [InlineData(6f, 8.1f, 2f, 1f, false)]  // just apart
     public void IntersectCircle_ContainmentTouchAndApart(float x, float y, float size, float extra, bool expected)
     {
-        Start();
         StartRun();
         var asteroid = Object.FindObjectsOfType<Asteroid>().First();
         Assert.Equal(2f, asteroid.Size + asteroid.AdditionalRadius);
@@ -108,7 +96,7 @@ public class RuleTests : GameTest
         PlayerPrefs.Save();
         Start();
         Assert.Equal(new[] { 0, 0, 0, 0, 0 }, Data.Statistics.LastScores);
-        var saved = Saver.GetData<Statistics>();
+        var saved = Saved<Statistics>();
         Assert.NotNull(saved);
         Assert.Equal(5, saved.LastStars.Length);
         Assert.Empty(EngineHost.LoggedExceptions);
@@ -122,7 +110,7 @@ public class RuleTests : GameTest
     [InlineData(11, 241, true)]
     public void FreeStars_StripOffersTheClaimAfterTheWaitForItsUseCount(int uses, int minutesAgo, bool offered)
     {
-        Saver.SaveData(new MessageBoxData { FreeStarsUseCount = uses, StartDateTime = DateTime.Now.AddMinutes(-minutesAgo) });
+        Save(new MessageBoxData { FreeStarsUseCount = uses, StartDateTime = DateTime.Now.AddMinutes(-minutesAgo) });
         Start();
         Assert.Equal(offered, TextOf("MessageText") == "FREE STARS");
     }
@@ -131,12 +119,12 @@ public class RuleTests : GameTest
     [InlineData(9, "FREE STARS IN 03:59:59")]  // past the table: the last entry
     public void FreeStars_AfterAClaim_NextWaitComesFromTheTable(int uses, string countdown)
     {
-        Saver.SaveData(new MessageBoxData { FreeStarsUseCount = uses, StartDateTime = DateTime.Now.AddDays(-1) });
+        Save(new MessageBoxData { FreeStarsUseCount = uses, StartDateTime = DateTime.Now.AddDays(-1) });
         Start();
         Run("click MessageBox");
         Run("wait 0.5");
         Assert.Equal(countdown, TextOf("MessageText"));
-        Assert.Equal(uses + 1, Saver.GetData<MessageBoxData>().FreeStarsUseCount);
+        Assert.Equal(uses + 1, Saved<MessageBoxData>().FreeStarsUseCount);
     }
 
     [Fact]
@@ -144,7 +132,7 @@ public class RuleTests : GameTest
     {
         Start();
         Assert.False(Shown("Day1Claim"));
-        Assert.InRange(Saver.GetData<DailyRewardInfo>().NextDateTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
+        Assert.InRange(Saved<DailyRewardInfo>().NextDateTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
     }
 
     [Theory]
@@ -155,7 +143,7 @@ public class RuleTests : GameTest
         var caseShips = new[] { "defaultship", "redship", "blueship", "greenship", "goldship" };
         var caseTrails = new[] { "defaulttrail", "firetrail", "startrail", "smoketrail", "rainbowtrail" };
         SeedCharacters(allOpened ? caseShips : caseShips.Take(1).ToArray(), allOpened ? caseTrails : caseTrails.Take(1).ToArray(), 3);
-        Saver.SaveData(new GameData { Stars = 5000 });
+        Save(new GameData { Stars = 5000 });
         Start();
         Assert.Equal(1300, Game.StoreManager.Price);
         Assert.Equal(!allOpened, Game.StoreManager.HasItems);
@@ -164,14 +152,13 @@ public class RuleTests : GameTest
         Run("click FooterMid");
         Run("wait 2");
         Assert.Equal(stars, Data.GameData.Stars);
-        Assert.Equal(cases, Saver.GetData<CharacterData>().СasesPurchased);
+        Assert.Equal(cases, Saved<CharacterData>().СasesPurchased);
         Assert.Equal(allOpened ? "1300" : "1400", TextOf("FooterMidText"));
     }
 
     [Fact]
     public void Revive_OfferedOncePerRun_SecondEndGoesToBlackout()
     {
-        Start();
         StartRun();
         PlaceOnShip(Object.FindObjectsOfType<Asteroid>().First(), 2f);
         Assert.Equal(State.GameOver, StateName);
@@ -196,7 +183,7 @@ public class RuleTests : GameTest
         if (paid) StandInStore.MarkPaid(id);
         Start();
         Game.Purchaser.BuyNonConsumable(id);
-        var saved = Saver.GetData<CharacterData>();
+        var saved = Saved<CharacterData>();
         Assert.Equal(paid, saved.OpenedCharacters.Concat(saved.OpenedTrails).Contains(id));
         Assert.Equal(paid, Data.CharacterData.OpenedCharacters.Concat(Data.CharacterData.OpenedTrails).Contains(id));
         Assert.Empty(EngineHost.LoggedExceptions);
