@@ -121,6 +121,25 @@ public class FlightJobTests : GameTest
         Assert.True(map.Count(o => (o.transform.position - ship).magnitude < 20f) > 20);
     }
 
+    [Fact]
+    public void A_comet_spawn_skips_the_next_two_regenerations()
+    {
+        StartRun();
+        Ship.Character.Collider2D.enabled = false;
+        var comet = Prefab("_cometObstacle");
+        (comet.StepAwaible, comet.Chance) = (0, 100);
+        Run("slide SpeedSlider 0"); // only the moves below cross the regeneration steps
+        var spawned = new List<int>();
+        for (var i = 0; i < 4; i++)
+        {
+            var before = All<Comet>().Where(c => c.gameObject.activeSelf).ToList();
+            Ship.Transform.position += new Vector3(0, 8.5f, 0); // one zone part of 8
+            EngineHost.Run(0.5f);
+            spawned.Add(All<Comet>().Count(c => c.gameObject.activeSelf && !before.Contains(c)));
+        }
+        Assert.Equal(new[] { 1, 0, 0, 1 }, spawned);
+    }
+
     [Theory]
     [InlineData(false, 1)]
     [InlineData(true, 2)]
@@ -260,6 +279,23 @@ public class FlightJobTests : GameTest
     }
 
     [Fact]
+    public void A_shooter_in_view_fires_again_after_a_revive()
+    {
+        StartRun();
+        Run("press left");
+        Place("_shootingObstacle", Ship.Center.position + new Vector3(3f, 0, 0));
+        EngineHost.Run(0.2f); // its fire cycle has begun
+        Place("_asteroid", Ahead(1f));
+        EngineHost.Run(2f);
+        Assert.Equal(State.GameOver, StateName);
+        Assert.Empty(All<HomingMissile>()); // the crash stopped the cycle before it fired
+        Run("click Revive");
+        EngineHost.Run(2f);
+        Assert.Equal(State.Game, StateName);
+        Assert.Single(All<HomingMissile>()); // a new cycle began as the revive flight started
+    }
+
+    [Fact]
     public void A_comet_launched_at_the_ship_blows_up_an_asteroid_on_its_way_and_the_explosion_is_pooled()
     {
         StartRun();
@@ -296,6 +332,10 @@ public class FlightJobTests : GameTest
         EngineHost.Run(1.2f);
         Assert.False(near.gameObject.activeSelf);
         Assert.True(far.gameObject.activeSelf);
+        var spot = centre + new Vector3(0, 6f, 0);
+        var reused = Place("_asteroid", spot).transform; // the pool hands back one the wave pushed
+        EngineHost.Run(0.2f);
+        Assert.Equal(spot, reused.position); // at rest again
     }
 
     private void OpenStore(CharacterData characters = null, int stars = 0)

@@ -315,10 +315,12 @@ public class MenuJobTests : GameTest
         Run("press left");
         Run("wait 2");
         Assert.Equal(State.Game, Game.GameStateManager.CurrentState.GetName());
+        var minutes = (Time.time - Data.GameProcessData.StartTime) / 60;
         EngineHost.Quit();
         EngineHost.Reset();
         Start();
         Assert.Equal(1, Data.Statistics.GamesCount);
+        Assert.Equal(minutes, Data.Statistics.TotalMinutes, 0.001f); // this run's own minutes
     }
 
     [Fact]

@@ -258,6 +258,7 @@ namespace Assets.Scripts.DataStore
                 name == State.PostGame ||
                 name == State.FuelOff)
             {
+                GameProcessData.LastGameSession = (Time.time - GameProcessData.StartTime) / 60;
                 UpdateStatistics();
             }
         }

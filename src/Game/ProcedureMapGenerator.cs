@@ -220,7 +220,7 @@ namespace Assets.Scripts.Game
                 }
             }
 
-            // Comets unlock the same way, but nothing here sets MeteorObstacle after a spawn.
+            // Comets unlock and wait the same way.
             if (_cometObstacle.StepAwaible <= _nextPointsCount)
             {
                 if (_obstacleWaiters.MeteorObstacle == 0)
@@ -228,6 +228,7 @@ namespace Assets.Scripts.Game
                     if (CheckForGenerate(_cometObstacle))
                     {
                         yield return GenerateMapObjectsWaiter(_cometObstacle, 1);
+                        _obstacleWaiters.MeteorObstacle = 2;
                     }
                 }
                 else

@@ -28,8 +28,9 @@ namespace Assets.Scripts.Game.Obstacles
 
         private void OnEnable()
         {
-            // Becomes solid again on reuse after Force turned it into a trigger.
+            // Becomes solid and at rest again on reuse after Force turned it into a trigger.
             _collider.isTrigger = false;
+            _rigidbody2D.velocity = Vector2.zero;
             var color = _spriteRenderer.color;
             color.a = 1;
             _spriteRenderer.color = color;

@@ -51,9 +51,9 @@ namespace Assets.Scripts.Game.Obstacles
 
             if (_isGenerating && _gameStateManager.CurrentState.GetName() == State.GameOver)
             {
-                // Because _isGenerating stays true after the stop, no new cycle starts after
-                // GameOver.
+                // The first condition keeps a new cycle from starting during GameOver.
                 StopCoroutine(_shootEnumerator);
+                _isGenerating = false;
             }
         }
 

@@ -95,9 +95,8 @@ namespace Assets.Scripts.Game.Player
             }else if (obj.CompareTag("Meteor") || obj.CompareTag("Bullet"))
             {
                 _audioSource.PlayOneShot(_explosion);
-                // Uses the point on the other collider's bounds nearest its own centre as the
-                // crash point.
-                Controller.Crash(col.bounds.ClosestPoint(col.transform.position));
+                // Uses the point on the other collider's bounds nearest the ship as the crash point.
+                Controller.Crash(col.bounds.ClosestPoint(transform.position));
             }
             else if (obj.CompareTag("Astronaut"))
             {

@@ -22,6 +22,7 @@ namespace Assets.Scripts.Game.States
         [SerializeField] private Fuel _fuel;
         [SerializeField] private Astronaut _astronaut;
         [SerializeField] private ScoreUi _scoreUi;
+        [SerializeField] private BackgroundScroller _backgroundScroller;
         [SerializeField] private Animation _menuAnimations;
         [Space, SerializeField] private GameObject[] _menuUiItems;
         [SerializeField] private GameObject[] _gameUiItems;
@@ -37,6 +38,7 @@ namespace Assets.Scripts.Game.States
                 AdvertisingManager.Instance.TryShowVideo();
                 _characterController.Reset();
                 _astronaut.Reset();
+                _backgroundScroller.Reset();
                 _scoreUi.UpdateScores();
             }
 

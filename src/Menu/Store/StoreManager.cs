@@ -266,10 +266,10 @@ namespace Assets.Scripts.Menu.Store
             bool trails = GameDataManager.Instance.CharacterData.OpenedTrails.Count < _trails.Count(x => x.Type == ItemType.CaseReward);
             if (trails && chars)
             {
-                // rnd is an integer from 0 to 99, and a trail is chosen when rnd <= _trailPercent.
-                // For example, 30 gives trails 31 of 100 outcomes.
+                // rnd is an integer from 0 to 99, and a trail is chosen when rnd < _trailPercent.
+                // For example, 30 gives trails 30 of 100 outcomes.
                 var rnd = Random.Range(0, 100);
-                _selectedScroll = rnd > _trailPercent ? (SnapScroll)_characterSnapScroller : _trailSnapScroller;
+                _selectedScroll = rnd >= _trailPercent ? (SnapScroll)_characterSnapScroller : _trailSnapScroller;
             }
             else if (chars)
             {
