@@ -3,10 +3,12 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Assets.Scripts;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Ui;
 using Assets.Scripts.Menu.Store;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -136,6 +138,17 @@ public static class Commands
                           " deg (0 = up, + = left)" + (hidden ? ", wrecked" : ""));
             var arrow = Arrow(ship);
             if (arrow != null) sb.AppendLine(arrow);
+        }
+
+        // Nothing is heard here, so the mixer's two exposed values stand for the music and the sound.
+        var audio = Object.FindObjectOfType<AudioManager>();
+        if (audio != null)
+        {
+            var mixer = (AudioMixer) typeof(AudioManager)
+                .GetField("_mixer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(audio);
+            mixer.GetFloat("MusicVolume", out var music);
+            mixer.GetFloat("SoundVolume", out var sound);
+            sb.AppendLine("mixer: MusicVolume " + Format(music) + " dB, SoundVolume " + Format(sound) + " dB");
         }
 
         // Visible renderers (the ship's own are summed up in its line), tagged ones first.

@@ -315,6 +315,33 @@ public class FlightJobTests : GameTest
         Assert.False(explosion.gameObject.activeSelf);
     }
 
+    [Theory]
+    [InlineData("planet")]
+    [InlineData("comet")]
+    public void A_comet_blows_up_on_a_fuelling_planet_or_another_comet_and_is_removed(string other)
+    {
+        StartRun();
+        Run("press left");
+        var centre = Ship.Center.position;
+        var comet = Place("_cometObstacle", centre + new Vector3(7f, 0, 0));
+        comet.GetComponent<Comet>().Launch(comet.transform.position); // flies at the ship along -x
+        var planet = Assert.Single(All<FinishPlanet>());
+        GenerateObject second = null;
+        if (other == "planet") planet.transform.position = centre + new Vector3(5f, -3.5f, 0); // its fuelling point on the path
+        else
+        {
+            second = Place("_cometObstacle", centre + new Vector3(3f, 4f, 0));
+            second.GetComponent<Comet>().Launch(second.transform.position);
+            second.transform.rotation = Quaternion.identity; // turned to fly down across the first one's path
+        }
+        EngineHost.Run(1.2f);
+        Assert.False(comet.gameObject.activeSelf);
+        if (second != null) Assert.False(second.gameObject.activeSelf);
+        Assert.True(planet.gameObject.activeSelf);
+        var explosion = Assert.Single(All<Explosion>());
+        Assert.InRange(explosion.transform.position.x - centre.x, 2f, 7f);
+    }
+
     [Fact]
     public void The_explosion_wave_pushes_near_obstacles_away_and_they_fade()
     {

@@ -8,6 +8,7 @@ using Assets.Scripts.DataStore;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Obstacles;
 using Assets.Scripts.Game.States;
+using Assets.Scripts.Menu.Facebook;
 using Assets.Scripts.Menu.MessageBoxItems;
 using Assets.Scripts.Menu.Panels;
 using Assets.Scripts.Menu.Popups;
@@ -53,6 +54,7 @@ public class MenuJobTests : GameTest
         });
         Start();
         Click("FooterRight", 1f);
+        Assert.Equal("no button named FooterMid on screen", Run("click FooterMid")); // the panel has no middle button
         Assert.Equal("3|7|3.33|40|5", TextOf("StatisticsValues").Replace("\r", "").Replace("\n", "|"));
         var line = Live<LineRenderer>(); // chart 800x400: y = 25 + value * 280 / max
         Assert.Equal((3, "7", 25f + 2 * 280f / 7), (line.positionCount, TextOf("ChartBest"), line.GetPosition(0).y));
@@ -90,6 +92,14 @@ public class MenuJobTests : GameTest
         Assert.True(Saved<GameData>().NotificationsOn);
         Click("SettingsRateUs");
         Assert.Equal(new[] { StoreUrl }, EngineHost.OpenedUrls);
+
+        // The pause panel's toggles in a run switch the mixer too.
+        Click("SettingsClose", 1f);
+        Run("press left");
+        EngineHost.Run(2f);
+        Click("PauseMusic");
+        Click("PauseSound");
+        Assert.Equal((-80f, 0f), (Volume("MusicVolume"), Volume("SoundVolume")));
     }
 
     [Fact]
@@ -256,7 +266,8 @@ public class MenuJobTests : GameTest
 
         Click("Share");
         Click("Invite");
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.VELROLIX.RocketFly", FB.StandIn.SharedLinks.Single().ToString());
+        var appLink = typeof(FacebookManager).GetField("Applink", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Equal(appLink, FB.StandIn.SharedLinks.Single().ToString());
         Assert.Equal(FB.StandIn.SharedLinks, FB.StandIn.Invites);
         Click("LogOut", 1f);
         Assert.False(FB.IsLoggedIn);

@@ -153,7 +153,8 @@ public class RuleTests : GameTest
         Run("wait 2");
         Assert.Equal(stars, Data.GameData.Stars);
         Assert.Equal(cases, Saved<CharacterData>().СasesPurchased);
-        Assert.Equal(allOpened ? "1300" : "1400", TextOf("FooterMidText"));
+        // With nothing left to win the store shows no buy button.
+        Assert.Equal(allOpened ? null : "1400", Object.FindObjectsOfType<Text>().SingleOrDefault(t => t.name == "FooterMidText")?.text);
     }
 
     [Fact]

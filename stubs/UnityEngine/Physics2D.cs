@@ -60,6 +60,8 @@ namespace UnityEngine
         public Vector2 velocity { get { return _velocity; } set { _velocity = value; } }
         public float angularVelocity { get { return _angularVelocity; } set { _angularVelocity = value; } }
         public float mass { get { return _mass; } set { _mass = value; } }
+        // A kinematic body moves by its velocity alone: forces do not reach it.
+        public bool isKinematic { get; set; }
 
         public Vector2 position
         {
@@ -69,6 +71,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
+            if (isKinematic) return;
             if (mode == ForceMode2D.Impulse) _velocity += force / _mass;
             else _force += force;
         }
