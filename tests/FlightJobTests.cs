@@ -8,6 +8,7 @@ using Assets.Scripts.Game.Finish;
 using Assets.Scripts.Game.ObjectPool;
 using Assets.Scripts.Game.Obstacles;
 using Assets.Scripts.Game.States;
+using Assets.Scripts.Game.Ui;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -150,6 +151,9 @@ public class FlightJobTests : GameTest
         Run("press left");
         var star = All<GenerateObject>().First(o => o.CompareTag("Star"));
         star.transform.position = Ship.Center.position;
+        EngineHost.Frame();
+        var icon = Assert.Single(All<StarUi>(), i => i.gameObject.activeSelf).transform.position;
+        Assert.True((icon - Camera.main.WorldToScreenPoint(star.transform.position)).magnitude < 20f); // set off where the star is on screen
         EngineHost.Run(2f); // the star icon flies to the counter first
         Assert.False(star.gameObject.activeSelf);
         Assert.Equal(worth, Data.GameProcessData.StarsPerGame);
@@ -276,6 +280,12 @@ public class FlightJobTests : GameTest
         var gap = (missile.position - Ship.Transform.position).magnitude;
         EngineHost.Run(0.3f);
         Assert.True((missile.position - Ship.Transform.position).magnitude < gap - 0.3f);
+        var body = missile.GetComponent<Rigidbody2D>();
+        EngineHost.Frame();
+        var turn = body.angularVelocity;
+        Time.timeScale = 2f; // as 30 frames per second
+        EngineHost.Frame();
+        Assert.Equal(1f, body.angularVelocity / turn, 0.2f); // the same turn rate per second
     }
 
     [Fact]

@@ -152,6 +152,40 @@ public class MenuJobTests : GameTest
         Assert.Equal("FREE STARS IN 00:04:58", TextOf("MessageText")); // second wait: 5 minutes
         Click("MessageBox", 1.5f);
         Assert.Equal(paid, Saved<GameData>().Stars);
+
+        var strip = Live<MessageBox>().gameObject;
+        strip.SetActive(false);
+        strip.SetActive(true); // back in the menu during the wait: another item
+        Assert.NotEqual("FREE STARS", TextOf("MessageText"));
+        strip.SetActive(false);
+        Data.MessageBoxData.StartDateTime = DateTime.Now.AddMinutes(-6); // the wait passed while it was hidden
+        strip.SetActive(true);
+        Assert.Equal("FREE STARS", TextOf("MessageText"));
+    }
+
+    [Fact]
+    public void Message_strip_starts_a_new_round_when_the_last_candidate_is_bought()
+    {
+        Appodeal.StandIn.SetLoaded(Appodeal.REWARDED_VIDEO, false);
+        Start();
+        Data.GameProcessData.CurrentGameSession = 2; // the premium offer joins the candidates
+        var strip = Live<MessageBox>().gameObject;
+        var shown = new List<string>();
+        UnityEngine.Random.InitState(4);
+        for (var i = 0; i < 2; i++)
+        {
+            strip.SetActive(false);
+            strip.SetActive(true);
+            shown.Add(TextOf("MessageText"));
+        }
+        Assert.All(shown, text => Assert.StartsWith("FOLLOW US ON ", text)); // the offer is the last one left
+        StandInStore.MarkPaid("premium");
+        Click("PremiumOffer", 0.5f);
+        Click("PremiumBuy", 1f);
+        strip.SetActive(false);
+        strip.SetActive(true);
+        Assert.StartsWith("FOLLOW US ON ", TextOf("MessageText"));
+        Assert.Empty(EngineHost.LoggedExceptions);
     }
 
     [Theory]
@@ -214,6 +248,20 @@ public class MenuJobTests : GameTest
         Assert.Equal((openedDays + 1) % 7, info.OpenedDays);
         Assert.True(info.NextDateTime > DateTime.Now.AddHours(23));
         Assert.Empty(EngineHost.LoggedExceptions);
+    }
+
+    [Fact]
+    public void Daily_reward_week_after_the_unique_ship_pays_stars_on_the_last_day()
+    {
+        Save(new DailyRewardInfo { OpenedDays = 6, NextDateTime = DateTime.Now.AddHours(-1) });
+        Start();
+        Click("Day7Claim", 1.5f);
+        Assert.Contains("dailyship", Saved<CharacterData>().OpenedCharacters);
+        Data.DailyRewardInfo.OpenedDays = 6; // a week of claims later
+        Data.DailyRewardInfo.NextDateTime = DateTime.Now.AddHours(-1);
+        GameController.Instance.DailyRewardManager.TryToShow(); // as the return to the menu does
+        Click("Day7Claim", 1.5f);
+        Assert.Equal(200, Saved<GameData>().Stars); // 50 + 25 * 6
     }
 
     // 15. social (and the OpenFacebookPanel mend)

@@ -22,8 +22,7 @@ namespace Assets.Scripts.Game
             }
             else
             {
-                // The box ignores Offset; only the circle is shifted by it.
-                Gizmos.DrawWireCube(transform.position, Vector3.one * Size);
+                Gizmos.DrawWireCube(transform.position+Offset, Vector3.one * Size);
             }
         }
     }

@@ -568,6 +568,8 @@ namespace Assets.Scripts.Game
         /// </summary>
         public void Reset()
         {
+            // A regeneration still running would go on filling the cleared map.
+            StopAllCoroutines();
             _regenerateLock = false;
             _isActive = false;
             _reGeneratePlace = ReGaneratePlace.None;

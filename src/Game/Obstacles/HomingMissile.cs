@@ -89,9 +89,9 @@ namespace Assets.Scripts.Game.Obstacles
             direction.Normalize();
                 
             // The z value of the cross product gives the turn direction and amount toward the
-            // target. 62.5 scales the deltaTime factor, which equals 1 at 62.5 frames per second.
+            // target. The angular velocity is per second, so it needs no deltaTime factor.
             var rotateAmount = Vector3.Cross(direction, _transform.up).z;
-            _rb.angularVelocity = -rotateAmount * _rotationSpeed * Time.deltaTime * 62.5f;
+            _rb.angularVelocity = -rotateAmount * _rotationSpeed;
                 
             _transform.position += _transform.up * _movementSpeed * Time.deltaTime;
 

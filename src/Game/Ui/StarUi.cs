@@ -36,7 +36,7 @@ namespace Assets.Scripts.Game.Ui
             deltaRotation.y = 0;
             
             Transform.SetParent(parent);
-            Transform.position = Camera.main.WorldToViewportPoint(position);
+            Transform.position = Camera.main.WorldToScreenPoint(position);
             Transform.localScale = Vector3.one;
             Transform.eulerAngles = deltaRotation;
             GameObject.SetActive(true);

@@ -131,7 +131,8 @@ namespace Assets.Scripts.Menu.Facebook
         private void CurrentScoreUserCallback(IGraphResult result)
         {
             // No score record yet: post a zero score first, then fetch again through
-            // CreateScoreCallback so the player gets a row.
+            // CreateScoreCallback so the player gets a row. A failed request shows nothing.
+            if (!string.IsNullOrEmpty(result.Error) || result.ResultDictionary == null) return;
             var data = result.ResultDictionary["data"] as List<object>;
             if (data == null || data.Count == 0)
             {
@@ -174,6 +175,7 @@ namespace Assets.Scripts.Menu.Facebook
 
         private void FriendsScoreCallback(IGraphResult result)
         {
+            if (!string.IsNullOrEmpty(result.Error) || result.ResultDictionary == null) return;
             var data = result.ResultDictionary["data"] as List<object>;
             if (data == null) return;
 

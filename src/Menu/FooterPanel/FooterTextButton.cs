@@ -15,12 +15,13 @@ namespace Assets.Scripts.Menu.FooterPanel
         private string _currentAnimationName;
         public override void Initialize(UpdateEventData data)
         {
-            // An inactive model leaves the previous text and animation name untouched.
+            // The base always takes the clip name; an inactive model leaves the previous text
+            // untouched.
+            base.Initialize(data);
+
             if (!data.IsActive) return;
 
             LoadText(data.Text);
-
-            base.Initialize(data);
         }
 
         public override IEnumerator ShowButton(UpdateEventData data)

@@ -173,8 +173,8 @@ namespace Assets.Scripts.Menu.MessageBoxItems
         }
         
         /// <summary>
-        /// Builds the pool of items still eligible; when only one remains, the show history is
-        /// cleared so the following rounds start fresh.
+        /// Builds the pool of items still eligible; when only one or none remains, the show history
+        /// is cleared so the following rounds start fresh.
         /// </summary>
         private MessageBoxItem GetRandomType()
         {
@@ -210,6 +210,14 @@ namespace Assets.Scripts.Menu.MessageBoxItems
             if (_randomList.Count == 1)
             {
                 _showInfo.Clear();
+            }
+
+            // None left, as when the last candidate was bought or rated: the history is cleared and
+            // the pool built again.
+            if (_randomList.Count == 0)
+            {
+                _showInfo.Clear();
+                return GetRandomType();
             }
 
             // Random.Range with integers excludes the upper bound, so the index stays inside the
@@ -329,9 +337,11 @@ namespace Assets.Scripts.Menu.MessageBoxItems
 
             if (time < dateTimeNow)
             {
+                // The stars become claimable whatever is shown; the strip switches only from the
+                // free stars or empty item, others stay until the next selection.
+                _freeStars = true;
                 if (_current.GetItemType() == MessageBoxItemType.FreeStars || _current.GetItemType() == MessageBoxItemType.Empty)
                 {
-                    _freeStars = true;
                     _current = _items[MessageBoxItemType.FreeStars];
                     UpdateView();
                 }

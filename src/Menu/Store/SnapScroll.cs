@@ -342,11 +342,12 @@ namespace Assets.Scripts.Menu.Store
         }
 
         /// <summary>
-        /// Centres the item at MoveIndex; an out-of-range index leaves the content where it is.
+        /// Centres the item at MoveIndex; before Initialize, or with an out-of-range index, the
+        /// content stays where it is.
         /// </summary>
         private void MoveToIndex()
         {
-            if (MoveIndex < 0 || MoveIndex >= _items.Count)
+            if (_items == null || MoveIndex < 0 || MoveIndex >= _items.Count)
             {
                 return;
             }

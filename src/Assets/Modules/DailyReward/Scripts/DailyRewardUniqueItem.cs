@@ -45,6 +45,7 @@ namespace Assets.Modules.DailyReward.Scripts
             {
                 _uniqueBlock.SetActive(false);
                 _starsBlock.SetActive(true);
+                _uniqueReward = null;
             }
 
             base.UpdateView(updateModel);
