@@ -152,7 +152,7 @@ public class FlightJobTests : GameTest
         var star = All<GenerateObject>().First(o => o.CompareTag("Star"));
         star.transform.position = Ship.Center.position;
         EngineHost.Frame();
-        var icon = Assert.Single(All<StarUi>(), i => i.gameObject.activeSelf).transform.position;
+        var icon = Assert.Single(All<StarUi>()).transform.position;
         Assert.True((icon - Camera.main.WorldToScreenPoint(star.transform.position)).magnitude < 20f); // set off where the star is on screen
         EngineHost.Run(2f); // the star icon flies to the counter first
         Assert.False(star.gameObject.activeSelf);
